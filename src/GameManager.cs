@@ -140,8 +140,7 @@ public class GameManager : MonoBehaviour
     public void Restart()
     {
         Debug.Log("Restarting");
-        // Restart starts the count at 1, while a fresh load starts at 0.
-        _score = 1;
+        _score = 0;
         _scoreTMPText.text = _score.ToString();
         _gameOverPanel.SetActive(false);
         _authCanvas.SetActive(false);

@@ -1,0 +1,6 @@
+namespace SceneManagement {
+    /// <summary>
+    /// The kind of a scene within a SceneGroup.
+    /// </summary>
+    public enum SceneType { ActiveScene, UserInterface }
+}
