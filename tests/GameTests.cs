@@ -6,7 +6,6 @@ using UnityEngine;
 using Xunit;
 using static Program;
 
-/// Each test starts the engine, so BootStrapper loads a fresh scene, and drives it with the start's commands.
 public class GameTests
 {
     readonly string _start;
@@ -119,9 +118,9 @@ public class GameTests
     [Fact]
     public void FindSceneNameByTypeGivesTheFirstMatchOrNull()
     {
-        var group = new SceneGroup { Scenes = new[] { ("Menu", SceneType.UserInterface), ("Level1", SceneType.ActiveScene), ("Level2", SceneType.ActiveScene) }
-            .Select(s => new SceneData { Reference = new SceneReference($"Assets/Scenes/{s.Item1}.unity"), SceneType = s.Item2 }).ToList() };
-        Assert.Equal("Level1", group.FindSceneNameByType(SceneType.ActiveScene));
+        var group = new SceneGroup { Scenes = new[] { SceneType.UserInterface, SceneType.ActiveScene, SceneType.ActiveScene }
+            .Select((type, i) => new SceneData { Reference = new SceneReference($"Scenes/{i}.unity"), SceneType = type }).ToList() };
+        Assert.Equal("1", group.FindSceneNameByType(SceneType.ActiveScene));
         group.Scenes.RemoveRange(1, 2);
         Assert.Null(group.FindSceneNameByType(SceneType.ActiveScene));
     }
